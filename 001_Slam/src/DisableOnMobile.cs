@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so adding it has no effect.
+/// </summary>
+public class DisableOnMobile : MonoBehaviour {
+}
