@@ -47,7 +47,7 @@ public class SaveData : ISerializable, IDeserializationCallback
     /// <param name="oSender">This object is not set unless this object was serialize with the objects that refer to this object
     /// For more info about this feature check out : http://msdn2.microsoft.com/en-us/library/system.runtime.serialization.iobjectreference.aspx
     /// </param>
-    public virtual void OnDeserialization(Object oSender)
+    public virtual void OnDeserialization(object oSender)
     {
         if (siSaved != null)
         {

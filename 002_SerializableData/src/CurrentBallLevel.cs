@@ -27,9 +27,10 @@ namespace SerializableData
         [ProtoMember(3)]
         public bool myReadyToBeRetrieved = false;
         /// <summary>
-        /// New levels start locked.
+        /// New levels start locked. Written even when false, since protobuf-net skips a false and
+        /// the reader would keep this true.
         /// </summary>
-        [ProtoMember(4)]
+        [ProtoMember(4, IsRequired = true)]
         public bool myIsLocked = true;
         /// <summary>
         /// Defaults to the count sentinel, which is not a real state, until a state is assigned.

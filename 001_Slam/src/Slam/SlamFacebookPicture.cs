@@ -19,7 +19,7 @@ namespace Slam
         private WWW currentRequest = null;
         private bool pictureIsReady;
         private bool pictureIsLoading;
-        private Task currentTask;
+        private SlamFacebookTask currentTask;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Slam.SlamFacebookPicture"/> class.

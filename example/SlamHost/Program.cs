@@ -1,0 +1,90 @@
+// The host's part that the engine would play: it builds the game's boot scene from the game's own
+// classes, as the editor would, and runs frames until it is stopped (Ctrl-C or the end of standard
+// input). Settings (environment variables): SLAM_FRAME_TIME (seconds a frame, 0.033),
+// SLAM_CONSOLE_PORT (the telnet console's port, 13323), SLAM_TEST_URL (what InternetConnectionTester
+// asks, a local URL), and those that the game reads itself (README.md).
+using System;
+using System.Globalization;
+using System.Threading;
+using UnityEngine;
+using Slam;
+
+public static class Program
+{
+    private static volatile bool stopping;
+
+    public static int Main()
+    {
+        float frameTime = float.Parse(Setting("SLAM_FRAME_TIME", "0.033"), CultureInfo.InvariantCulture);
+        int consolePort = int.Parse(Setting("SLAM_CONSOLE_PORT", "13323"));
+        string testURL = Setting("SLAM_TEST_URL", "http://127.0.0.1:8085/");
+
+        EngineHost.RegisterScene("Boot", () => BuildBootScene(consolePort, testURL));
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Boot");
+
+        System.Console.CancelKeyPress += (sender, e) =>
+        {
+            e.Cancel = true;
+            stopping = true;
+        };
+        Thread input = new Thread(() =>
+        {
+            while (System.Console.In.ReadLine() != null)
+            {
+            }
+            stopping = true;
+        });
+        input.IsBackground = true;
+        input.Start();
+
+        while (!stopping)
+        {
+            EngineHost.RunFrame(frameTime);
+            Thread.Sleep(TimeSpan.FromSeconds(frameTime));
+        }
+        EngineHost.Quit();
+        return 0;
+    }
+
+    private static string Setting(string name, string fallback)
+    {
+        string value = Environment.GetEnvironmentVariable(name);
+        return string.IsNullOrEmpty(value) ? fallback : value;
+    }
+
+    private static void BuildBootScene(int consolePort, string testURL)
+    {
+        new GameObject("SlamGame").AddComponent<SlamGame>();
+        new GameObject("SlamPopupManager").AddComponent<SlamPopupManager>();
+        new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
+
+        IAPManager iap = new GameObject("IAPManager").AddComponent<IAPManager>();
+        iap.CurrencySymbols = ScriptableObject.CreateInstance<CurrencySymbols>();
+        iap.CurrencySymbols.GenerateSymbolsList();
+
+        new GameObject("OneSignalManager").AddComponent<OneSignalManager>();
+
+        GameObject facebook = new GameObject("SlamFacebookManager");
+        facebook.AddComponent<DontDestroyOnLoad>();
+        SlamFacebookPictureManager pictures = facebook.AddComponent<SlamFacebookPictureManager>();
+        pictures.SlamFacebookManager = facebook.AddComponent<SlamFacebookManager>();
+
+        GameObject tester = new GameObject("InternetConnectionTester");
+        tester.AddComponent<DontDestroyOnLoad>();
+        tester.AddComponent<InternetConnectionTester>().TestURL = testURL;
+
+        GameObject console = new GameObject("Console");
+        console.AddComponent<DontDestroyOnLoad>();
+        console.AddComponent<TelnetDebugPipe>().debugPort = consolePort;
+        console.AddComponent<Console>();
+        console.AddComponent<ConsoleGUI>();
+
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<CameraEffects>();
+        camera.AddComponent<CameraShake>();
+        camera.AddComponent<CameraFOV>();
+        camera.AddComponent<CameraFOVChanger>();
+    }
+}
