@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +15,7 @@ using Xunit;
 public abstract class TestWorld : IDisposable
 {
     protected readonly string DataPath;
+    private GameServerStandIn myServer;
 
     protected TestWorld()
     {
@@ -31,8 +35,59 @@ public abstract class TestWorld : IDisposable
         }
     }
 
+    /// <summary>
+    /// Runs frames, letting real time pass for network answers, until the condition holds or the
+    /// frames run out; tells whether it held.
+    /// </summary>
+    protected static bool RunUntil(Func<bool> aCondition, int aMaxFrames = 1000)
+    {
+        for (int i = 0; i < aMaxFrames && !aCondition(); i++)
+        {
+            EngineHost.RunFrame(1f / 60f);
+            Thread.Sleep(5);
+        }
+        return aCondition();
+    }
+
+    /// <summary>
+    /// Starts the game's root and runs frames until it has logged in.
+    /// </summary>
+    protected static SlamGame StartGame()
+    {
+        SlamGame game = new GameObject("SlamGame").AddComponent<SlamGame>();
+        RunUntil(() => game.Data.User != null);
+        return game;
+    }
+
+    protected static int FreePort()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    /// <summary>
+    /// Starts the game server's stand-in on a free port and points the game's settings at it; call
+    /// before the game starts. It stops with the test.
+    /// </summary>
+    protected GameServerStandIn StartServer()
+    {
+        int port = FreePort();
+        myServer = new GameServerStandIn(port);
+        myServer.Start();
+        Environment.SetEnvironmentVariable("SLAM_SERVER_URL", "http://127.0.0.1:" + port + "/");
+        return myServer;
+    }
+
     public virtual void Dispose()
     {
+        if (myServer != null)
+        {
+            myServer.Stop();
+        }
+        Environment.SetEnvironmentVariable("SLAM_SERVER_URL", null);
         EngineHost.Reset();
         Environment.SetEnvironmentVariable("SLAM_PERSISTENT_DATA_PATH", null);
         if (Directory.Exists(DataPath))

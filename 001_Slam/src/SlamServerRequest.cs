@@ -1,8 +1,12 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Networking;
 
 /// <summary>
-/// A request to the game's server.
+/// A request to the game's server: it posts the user's ID and the request's fields to the server
+/// address from the game's settings, and reads the answer, {"Result":"OK"} or a refusal with its
+/// "Error", into an EServerResult. A failure adds an error to SlamGame.Errors.
 /// </summary>
 public abstract class SlamServerRequest
 {
@@ -17,6 +21,13 @@ public abstract class SlamServerRequest
         myCallback = aCallback;
     }
 
+    /// <summary>
+    /// The request's name, the last part of its address.
+    /// </summary>
+    protected abstract string Name { get; }
+
+    protected abstract void AddFields(Dictionary<string, string> aFields);
+
     public void SendRequest()
     {
         SlamGame.Instance.LaunchCoroutine(SendRequestCoroutine);
@@ -24,7 +35,38 @@ public abstract class SlamServerRequest
 
     public IEnumerator SendRequestCoroutine()
     {
-        yield break;
+        Dictionary<string, string> fields = new Dictionary<string, string>();
+        fields["UserID"] = myUser.UserID;
+        AddFields(fields);
+
+        using (UnityWebRequest request = UnityWebRequest.Post(SlamGame.Instance.Settings.Data.ServerURL + Name, fields))
+        {
+            yield return request.Send();
+
+            EServerResult result = EServerResult.NO_CONNECTION;
+            string error = request.error;
+            if (!request.isError)
+            {
+                Dictionary<string, object> answer = request.downloadHandler.text.dictionaryFromJson() as Dictionary<string, object>;
+                result = EServerResult.BAD_ANSWER;
+                error = "Unreadable answer: " + request.downloadHandler.text;
+                if (answer != null && answer.ContainsKey("Result"))
+                {
+                    result = "OK".Equals(answer["Result"]) ? EServerResult.OK : EServerResult.REFUSED;
+                    error = answer.ContainsKey("Error") ? (string)answer["Error"] : string.Empty;
+                }
+            }
+
+            if (result != EServerResult.OK)
+            {
+                SlamGame.Instance.Errors.Add(Name + ": " + error);
+                CustomUtility.Log("Server request " + Name + " failed: " + result + " " + error);
+            }
+            if (myCallback != null)
+            {
+                myCallback(result);
+            }
+        }
     }
 }
 
@@ -36,6 +78,21 @@ public class SlamServerRequest_ReceiptValidation : SlamServerRequest
 
     public SlamServerRequest_ReceiptValidation(SlamUser aUser, RequestCallback aCallback) : base(aUser, aCallback)
     {
+    }
+
+    protected override string Name
+    {
+        get
+        {
+            return "ReceiptValidation";
+        }
+    }
+
+    protected override void AddFields(Dictionary<string, string> aFields)
+    {
+        aFields["VirtualItemId"] = VirtualItemId.ToString();
+        aFields["Receipt"] = Receipt;
+        aFields["IsSandbox"] = IsSandbox.ToString();
     }
 }
 
@@ -49,6 +106,22 @@ public class SlamServerRequest_AddNotification : SlamServerRequest
     public SlamServerRequest_AddNotification(SlamUser aUser, RequestCallback aCallback) : base(aUser, aCallback)
     {
     }
+
+    protected override string Name
+    {
+        get
+        {
+            return "AddNotification";
+        }
+    }
+
+    protected override void AddFields(Dictionary<string, string> aFields)
+    {
+        aFields["AppId"] = AppId;
+        aFields["PlayerId"] = PlayerId;
+        aFields["TemplateId"] = TemplateId;
+        aFields["NotificationType"] = NotificationType;
+    }
 }
 
 public class SlamServerRequest_CancelNotification : SlamServerRequest
@@ -58,5 +131,19 @@ public class SlamServerRequest_CancelNotification : SlamServerRequest
 
     public SlamServerRequest_CancelNotification(SlamUser aUser, RequestCallback aCallback) : base(aUser, aCallback)
     {
+    }
+
+    protected override string Name
+    {
+        get
+        {
+            return "CancelNotification";
+        }
+    }
+
+    protected override void AddFields(Dictionary<string, string> aFields)
+    {
+        aFields["AppId"] = AppId;
+        aFields["NotificationType"] = NotificationType;
     }
 }

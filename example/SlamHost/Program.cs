@@ -1,8 +1,9 @@
 // The host's part that the engine would play: it builds the game's boot scene from the game's own
 // classes, as the editor would, and runs frames until it is stopped (Ctrl-C or the end of standard
 // input). Settings (environment variables): SLAM_FRAME_TIME (seconds a frame, 0.033),
-// SLAM_CONSOLE_PORT (the telnet console's port, 13323), SLAM_TEST_URL (what InternetConnectionTester
-// asks, a local URL), and those that the game reads itself (README.md).
+// SLAM_CONSOLE_PORT (the telnet console's port, 13323), SLAM_SERVER_PORT (where the game server's
+// stand-in listens, 8085, the port of the settings' server address), SLAM_TEST_URL (what
+// InternetConnectionTester asks, the server's stand-in), and those that the game reads (README.md).
 using System;
 using System.Globalization;
 using System.Threading;
@@ -17,7 +18,11 @@ public static class Program
     {
         float frameTime = float.Parse(Setting("SLAM_FRAME_TIME", "0.033"), CultureInfo.InvariantCulture);
         int consolePort = int.Parse(Setting("SLAM_CONSOLE_PORT", "13323"));
-        string testURL = Setting("SLAM_TEST_URL", "http://127.0.0.1:8085/");
+        int serverPort = int.Parse(Setting("SLAM_SERVER_PORT", "8085"));
+        string testURL = Setting("SLAM_TEST_URL", "http://127.0.0.1:" + serverPort + "/");
+
+        GameServerStandIn server = new GameServerStandIn(serverPort);
+        server.Start();
 
         EngineHost.RegisterScene("Boot", () => BuildBootScene(consolePort, testURL));
         UnityEngine.SceneManagement.SceneManager.LoadScene("Boot");
@@ -43,6 +48,7 @@ public static class Program
             Thread.Sleep(TimeSpan.FromSeconds(frameTime));
         }
         EngineHost.Quit();
+        server.Stop();
         return 0;
     }
 
