@@ -1,5 +1,7 @@
-// Stand-in for the engine's analytics service (UnityEngine.Analytics).
+// Stand-in for the engine's analytics service (UnityEngine.Analytics). It sends nothing: each event
+// is written to the engine's log, as "Analytics.CustomEvent(Win, {level: 3})".
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Analytics
 {
@@ -7,6 +9,10 @@ namespace UnityEngine.Analytics
 
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) { return AnalyticsResult.Ok; }
+        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            Debug.Log("Analytics.CustomEvent(" + customEventName + ", {" + string.Join(", ", eventData.Select(p => p.Key + ": " + p.Value)) + "})");
+            return AnalyticsResult.Ok;
+        }
     }
 }
