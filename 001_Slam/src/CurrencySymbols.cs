@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 [CreateAssetMenu(fileName = "Currency Symbols", menuName = "Slam/Currency Symbols", order = 2)]
 public class CurrencySymbols : ScriptableObject
@@ -31,6 +32,14 @@ public class CurrencySymbols : ScriptableObject
 
     public void GenerateSymbolsList()
     {
-
+        foreach (CultureInfo culture in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
+        {
+            RegionInfo region = new RegionInfo(culture.Name);
+            if (!currencyCodes.Contains(region.ISOCurrencySymbol))
+            {
+                currencyCodes.Add(region.ISOCurrencySymbol);
+                currencySymbols.Add(region.CurrencySymbol);
+            }
+        }
     }
 }

@@ -172,7 +172,17 @@ public class IAPManager : SingletonMonoBehaviour<IAPManager>, IStoreListener
     
     public void RestorePurchases()
     {
+        if (extensions != null && !isRestoringPurchase)
+        {
+            isRestoringPurchase = true;
+            extensions.GetExtension<IAppleExtensions>().RestoreTransactions(OnTransactionsRestored);
+        }
+    }
 
+    private void OnTransactionsRestored(bool aSuccess)
+    {
+        isRestoringPurchase = false;
+        LogEvent("\nRestore purchases " + (aSuccess ? "finished" : "failed"));
     }
 
     public void OnInitialized(IStoreController storeController, IExtensionProvider extensionProvider)
