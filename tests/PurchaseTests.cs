@@ -139,5 +139,7 @@ public class PurchaseTests : TestWorld
         Assert.Contains("\nReceipt validation failed: " + Prefix + "coins1", myLog);
         Assert.Contains("Store: " + Prefix + "coins1 closed", myLog);
         Assert.Empty(SlamGame.Instance.Errors);
+        Frames(1);
+        Assert.Contains(GUI.Shown, control => control.StartsWith("Label:" + string.Format(Language.Get("POPUP_REQUEST_FAILED"), EServerResult.NO_CONNECTION) + "\nReceiptValidation: "));
     }
 }

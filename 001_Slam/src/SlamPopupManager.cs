@@ -49,6 +49,11 @@ public class SlamPopupManager : SingletonMonoBehaviour<SlamPopupManager>
     private List<PopupData> myPages;
     private int myPage;
 
+    protected override bool IsPersistent()
+    {
+        return true;
+    }
+
     protected override void Awake()
     {
         base.Awake();

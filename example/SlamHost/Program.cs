@@ -62,7 +62,9 @@ public static class Program
     {
         new GameObject("SlamGame").AddComponent<SlamGame>();
         new GameObject("SlamPopupManager").AddComponent<SlamPopupManager>();
-        new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
+        GameObject analytics = new GameObject("AnalyticsManager");
+        analytics.AddComponent<DontDestroyOnLoad>();
+        analytics.AddComponent<AnalyticsManager>();
 
         IAPManager iap = new GameObject("IAPManager").AddComponent<IAPManager>();
         iap.CurrencySymbols = ScriptableObject.CreateInstance<CurrencySymbols>();
