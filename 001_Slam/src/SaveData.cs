@@ -340,6 +340,7 @@ public class SaveData : ISerializable, IDeserializationCallback
             Debug.LogWarning("Failed To Load Save");
             stream.Close();
             data = new T();
+            data.InitSave();
             SaveToFile(data, filePath);
         }
 
