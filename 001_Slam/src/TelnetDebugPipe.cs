@@ -84,11 +84,11 @@ public class TelnetDebugPipe : MonoBehaviour
     }
 
     /// <summary>
-    /// The component removes itself on Awake, so Start never runs and no listener is opened.
+    /// Registers the instance on Awake, so Console finds the pipe and Start opens the listener.
     /// </summary>
     void Awake()
     {
-        GameObject.Destroy(this);
+        _instance = this;
     }
 
     // Use this for initialization
