@@ -55,9 +55,14 @@ namespace UnityEngine
         /// <summary>Destroys every object (OnDisable, OnDestroy) and empties the world, for a fresh start.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in LiveObjects())
+            // A script's OnDestroy may make new objects (Postmaster.GetInstance), so this goes on
+            // until none is left.
+            for (List<GameObject> live = LiveObjects(); live.Count > 0; live = LiveObjects())
             {
-                if (go.transform.parent == null) DestroyNow(go);
+                foreach (GameObject go in live)
+                {
+                    if (go.transform.parent == null) DestroyNow(go);
+                }
             }
             objects.Clear();
             toDestroy.Clear();
@@ -70,6 +75,7 @@ namespace UnityEngine
             GUI.Reset();
             FrameStarted = null;
             Application.ResetLogHandlers();
+            Network.asked = false;
         }
 
         /// <summary>Runs one frame: Start, Update, coroutines, Invokes, LateUpdate, OnGUI, end of frame, destruction.</summary>

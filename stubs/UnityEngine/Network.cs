@@ -53,7 +53,7 @@ namespace UnityEngine
     {
         // Address ranges that the internet does not route to (private, shared, link-local, documentation).
         private static readonly string[] hidden = { "10.0.0.0/8", "100.64.0.0/10", "169.254.0.0/16", "172.16.0.0/12", "192.0.0.0/24", "192.0.2.0/24", "192.168.0.0/16", "198.18.0.0/15", "198.51.100.0/24", "203.0.113.0/24" };
-        private static bool asked;
+        internal static bool asked;
 
         public static ConnectionTesterStatus TestConnection()
         {
