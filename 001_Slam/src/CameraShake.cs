@@ -47,9 +47,9 @@ public class CameraShake : MonoBehaviour
 
 	private void DoShake()
 	{
-		// A new shake during a running one takes the already shaken pose as its base.
-		myOriginalPos = transform.position;
-		myOriginalRot = transform.rotation;
+		// A new shake during a running one keeps the pose saved when the first began.
+		if (!myShaking) myOriginalPos = transform.position;
+		if (!myShaking) myOriginalRot = transform.rotation;
 
 		myShakeIntensity = .1f;
 		myShakeDecay = 0.0025f;

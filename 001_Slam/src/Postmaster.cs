@@ -80,13 +80,15 @@ public class Postmaster : MonoBehaviour {
 		int currentListCount = distributionList[messageID].Count;
         for( int i = 0; i < distributionList[messageID].Count; ++i )
         {
-            distributionList[messageID][i].Invoke( message );
+            System.Action<EventMessage> subscriber = distributionList[messageID][i];
+            subscriber.Invoke( message );
 			
 			//if a subscriber unsubscribes in the behaviour of one of the other subscriber we may crash the game.
-			//this check validates that we don't change the list in the middle of this foreach loop.
+			//this check validates that we don't change the list in the middle of this foreach loop;
+			//i steps back only when this subscriber or an earlier one left, not a later one.
 			if(currentListCount > distributionList[messageID].Count)
 			{
-				--i;
+				if(i >= distributionList[messageID].Count || distributionList[messageID][i] != subscriber) --i;
 				currentListCount = distributionList[messageID].Count;
 			}
 			else if(currentListCount < distributionList[messageID].Count)

@@ -33,7 +33,20 @@ namespace UnityEngine
 
         public static void RegisterScene(string sceneName, Action builder) { scenes[sceneName] = builder; }
 
-        public static void RegisterResource(string path, Object asset) { resources[path] = asset; }
+        /// <summary>
+        /// A GameObject registered here is a prefab: it leaves the world, so its scripts neither wake
+        /// nor run and no scene load destroys it; register it before adding its scripts.
+        /// </summary>
+        public static void RegisterResource(string path, Object asset)
+        {
+            resources[path] = asset;
+            GameObject prefab = asset as GameObject;
+            if (prefab != null)
+            {
+                prefab.isAsset = true;
+                objects.Remove(prefab);
+            }
+        }
 
         /// <summary>Builds a registered scene: every object not kept through loads goes first.</summary>
         internal static void LoadScene(string sceneName)

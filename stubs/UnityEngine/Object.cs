@@ -133,6 +133,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfValue = true;
         internal bool keepOnLoad;
+        internal bool isAsset;
 
         public string tag = "Untagged";
         public bool isStatic;
@@ -158,7 +159,7 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return activeSelfValue && !isDestroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return activeSelfValue && !isAsset && !isDestroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
