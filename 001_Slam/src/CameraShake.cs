@@ -48,8 +48,11 @@ public class CameraShake : MonoBehaviour
 	private void DoShake()
 	{
 		// A new shake during a running one keeps the pose saved when the first began.
-		if (!myShaking) myOriginalPos = transform.position;
-		if (!myShaking) myOriginalRot = transform.rotation;
+		if (!myShaking)
+		{
+			myOriginalPos = transform.position;
+			myOriginalRot = transform.rotation;
+		}
 
 		myShakeIntensity = .1f;
 		myShakeDecay = 0.0025f;

@@ -87,12 +87,15 @@ public static class Program
         console.AddComponent<Console>();
         console.AddComponent<ConsoleGUI>();
 
+        // Built inactive, so that the inspector's values are in place before Awake, as in a scene.
         GameObject camera = new GameObject("Main Camera");
+        camera.SetActive(false);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraEffects>();
         camera.AddComponent<CameraShake>();
-        camera.AddComponent<CameraFOV>();
+        camera.AddComponent<CameraFOV>().myOriginalFOV = 60f;
         camera.AddComponent<CameraFOVChanger>();
+        camera.SetActive(true);
     }
 }
