@@ -10,13 +10,6 @@ public class AnimationFeverTests : TestWorld
         MasterAudio.Playing.Clear();
     }
 
-    private static List<object> Heard(PMMessageType aType)
-    {
-        List<object> heard = new List<object>();
-        Postmaster.GetInstance().AddSubsriber(m => heard.Add(m.UserData), aType);
-        return heard;
-    }
-
     /// <summary>A logged-in SlamGame, with the user's streaky level, and a started Fever.</summary>
     private static Fever StartFever(int aStreaky)
     {

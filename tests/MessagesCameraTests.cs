@@ -11,13 +11,6 @@ public class MessagesCameraTests : TestWorld
         MasterAudio.Playing.Clear();
     }
 
-    private static List<object> Heard(PMMessageType aType)
-    {
-        List<object> heard = new List<object>();
-        Postmaster.GetInstance().AddSubsriber(m => heard.Add(m.UserData), aType);
-        return heard;
-    }
-
     private static void Effect(CameraEffect aEffect, bool aActivate, float aWait)
     {
         CameraEffectMsg message = new CameraEffectMsg { myCameraEffect = aEffect, myActivate = aActivate, myWaittime = aWait };

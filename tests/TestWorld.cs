@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -57,6 +58,16 @@ public abstract class TestWorld : IDisposable
         SlamGame game = new GameObject("SlamGame").AddComponent<SlamGame>();
         RunUntil(() => game.Data.User != null);
         return game;
+    }
+
+    /// <summary>
+    /// The user data of each message of that type that is sent from now on.
+    /// </summary>
+    protected static List<object> Heard(PMMessageType aType)
+    {
+        List<object> heard = new List<object>();
+        Postmaster.GetInstance().AddSubsriber(m => heard.Add(m.UserData), aType);
+        return heard;
     }
 
     protected static int FreePort()
