@@ -10,7 +10,7 @@ using System.Threading;
 using UnityEngine;
 using Slam;
 
-public static class Program
+public static class SlamHost
 {
     private static volatile bool stopping;
 
@@ -58,7 +58,10 @@ public static class Program
         return string.IsNullOrEmpty(value) ? fallback : value;
     }
 
-    private static void BuildBootScene(int consolePort, string testURL)
+    /// <summary>
+    /// The boot scene, as the editor would build it from the game's classes.
+    /// </summary>
+    public static void BuildBootScene(int consolePort, string testURL)
     {
         new GameObject("SlamGame").AddComponent<SlamGame>();
         new GameObject("SlamPopupManager").AddComponent<SlamPopupManager>();
