@@ -171,10 +171,17 @@ public class AnimationFeverTests : TestWorld
         GameObject prefab = new GameObject("Sender");
         EngineHost.RegisterResource("Prefabs/Sender", prefab);
         prefab.AddComponent<SendPM>().PMEvent = PMMessageType.PM_CAMERA_SHAKE;
+        GameObject effect = new GameObject("Effect");
+        effect.transform.parent = prefab.transform;
+        effect.AddComponent<Camera>();
+        effect.AddComponent<CameraFOVChanger>().forceFov = true;
         Vector3 at = new Vector3(1f, 2f, 3f);
 
         SendPM sender = GameObjectHelper.InstantiateComponent<SendPM>("Prefabs/Sender", at, Quaternion.identity);
         Animation_Disable added = GameObjectHelper.InstantiateComponent<Animation_Disable>("Prefabs/Sender");
+        Camera[] cameras = { effect.GetComponent<Camera>(), sender.GetComponentInChildren<Camera>(), added.GetComponentInChildren<Camera>() };
+        foreach (Camera camera in cameras) camera.fieldOfView = 10f;
+        Frames(1);
 
         Assert.NotSame(prefab, sender.gameObject);
         Assert.Equal(PMMessageType.PM_CAMERA_SHAKE, sender.PMEvent);
@@ -182,5 +189,9 @@ public class AnimationFeverTests : TestWorld
         Assert.NotSame(prefab, added.gameObject);
         Assert.Null(prefab.GetComponent<Animation_Disable>());
         Assert.Null(GameObjectHelper.Instantiate("Prefabs/Missing"));
+        // Only the clones' children run: their CameraFOVChanger forces the field of view back; and
+        // with the prefab's child out of the world, Reset ends.
+        Assert.Equal(new[] { 10f, 60f, 60f }, System.Array.ConvertAll(cameras, c => c.fieldOfView));
+        EngineHost.Reset();
     }
 }

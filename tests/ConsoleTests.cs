@@ -115,6 +115,25 @@ public class ConsoleTests : TestWorld
         Assert.Contains(GUI.Shown, s => s.StartsWith("Label:") && s.EndsWith("hi\n"));
     }
 
+    [Fact]
+    public void ThePanelShowsStartsLinesAndTheCapturedLog()
+    {
+        // A console with a one-line history leaves the static limit where a fresh start has it.
+        StartConsole(1);
+        EngineHost.Reset();
+        new GameObject("Console", typeof(global::Console), typeof(ConsoleGUI));
+        global::Console.Logging = string.Empty;
+        Frames(1);
+        global::Console.GetInstance().RunCommand("setcapturelogs");
+        global::Console.GetInstance().RunCommand("debugprint captest");
+        GUI.Click("\\/");
+        Frames(2);
+
+        Assert.Contains("Label:" + global::Console.Logging, GUI.Shown);
+        Assert.StartsWith("Registered Console Commands\nResolution set to: 1280x720\n", global::Console.Logging);
+        Assert.EndsWith(": captest\n", global::Console.Logging);
+    }
+
     [Theory]
     [InlineData("print a b", "a b")]
     [InlineData("bogus 1", "Bad Command: bogus 1")]

@@ -96,9 +96,12 @@ public class FacebookTests : TestWorld
         Sprite friend = LoadPicture(pictures, "101", new Uri(myPng).AbsoluteUri);
 
         pictures.ClearPictures();
+        Sprite again = LoadPicture(pictures, "101");
 
         Assert.True(own.texture != null);
         Assert.True(friend.texture == null);
+        Assert.True(again.texture != null);
+        Assert.Equal(3, again.texture.width);
     }
 
     [Fact]

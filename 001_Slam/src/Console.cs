@@ -22,7 +22,8 @@ public class Console : MonoBehaviour
 
     private static int s_NumLines;
     /// <summary>
-    /// Copied from MaxHistory in Start; until then Log keeps at most one line.
+    /// Copied from MaxHistory at the top of Start, before its first line; until then Log keeps at
+    /// most one line.
     /// </summary>
     private static int s_MaxHistory = 1;
     public int MaxHistory = 30;
@@ -74,15 +75,15 @@ public class Console : MonoBehaviour
 
     protected virtual void Start()
     {
-        RegisterConsoleClass(typeof(Console));
-        Log("Registered Console Commands");
-        Log("Resolution set to: " + Screen.width + "x" + Screen.height);
         // A history below one line would leave the trimming loop in Log keeping nothing.
         if (MaxHistory < 1)
         {
             MaxHistory = 1;
         }
         s_MaxHistory = MaxHistory;
+        RegisterConsoleClass(typeof(Console));
+        Log("Registered Console Commands");
+        Log("Resolution set to: " + Screen.width + "x" + Screen.height);
 
         _telnetPipe = TelnetDebugPipe.GetInstance();
         if (_telnetPipe != null)
@@ -107,8 +108,8 @@ public class Console : MonoBehaviour
 
     private void MyLogCallback(string condition, string stacktrace, LogType type)
     {
-        // Captured Unity messages go to DebugLog, not Log, so they never reach the history or
-        // telnet.
+        // Captured Unity messages go through DebugLog to Log, so they reach the history, the panel
+        // and telnet.
         DebugLog(condition);
         if (type == LogType.Exception)
         {
@@ -242,6 +243,7 @@ public class Console : MonoBehaviour
 
     public static void DebugLog(string s)
     {
+        Log(s);
     }
 
     /// <summary>

@@ -84,10 +84,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>As in the engine, only messages of the thread that runs the frames are raised.</summary>
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             LogCallback handler = logMessageReceived;
-            if (handler != null) handler(condition, stackTrace, type);
+            bool frameThread = EngineHost.FrameThread == null || EngineHost.FrameThread == System.Threading.Thread.CurrentThread;
+            if (handler != null && frameThread) handler(condition, stackTrace, type);
         }
 
         internal static void ResetLogHandlers() { logMessageReceived = null; }

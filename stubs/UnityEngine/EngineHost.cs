@@ -26,6 +26,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
 
         internal static bool InFrame;
+        internal static System.Threading.Thread FrameThread;
         internal static bool PastEndOfFrame;
 
         /// <summary>Raised at the start of each frame, after the clock moves (tweens and IMGUI use it).</summary>
@@ -34,8 +35,9 @@ namespace UnityEngine
         public static void RegisterScene(string sceneName, Action builder) { scenes[sceneName] = builder; }
 
         /// <summary>
-        /// A GameObject registered here is a prefab: it leaves the world, so its scripts neither wake
-        /// nor run and no scene load destroys it; register it before adding its scripts.
+        /// A GameObject registered here is a prefab: it and its children leave the world, so their
+        /// scripts neither wake nor run and no scene load destroys them; register it before adding
+        /// its scripts.
         /// </summary>
         public static void RegisterResource(string path, Object asset)
         {
@@ -44,7 +46,6 @@ namespace UnityEngine
             if (prefab != null)
             {
                 prefab.isAsset = true;
-                objects.Remove(prefab);
             }
         }
 
@@ -95,6 +96,7 @@ namespace UnityEngine
         public static void RunFrame(float frameTime)
         {
             InFrame = true;
+            FrameThread = System.Threading.Thread.CurrentThread;
             PastEndOfFrame = false;
             Time.Advance(frameTime);
             if (FrameStarted != null) FrameStarted();
@@ -140,7 +142,7 @@ namespace UnityEngine
 
         internal static List<GameObject> LiveObjects()
         {
-            objects.RemoveAll(o => o.isDestroyed);
+            objects.RemoveAll(o => o.isDestroyed || o.transform.root.gameObject.isAsset);
             return new List<GameObject>(objects);
         }
 

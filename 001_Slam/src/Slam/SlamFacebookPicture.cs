@@ -48,8 +48,8 @@ namespace Slam
         { 
             get
             {
-                // The sprite is built lazily once and cached; after Unload it stays cached even
-                // though Picture is null.
+                // The sprite is built lazily and cached until Unload, which forgets it with the
+                // texture.
                 if (sprite == null && Picture != null)
                 {
                     Texture2D texture = Picture.mainTexture as Texture2D;
@@ -143,6 +143,7 @@ namespace Slam
         {
             UnloadAsset();
             Picture = null;
+            sprite = null;
             pictureIsLoading = false;
             pictureIsReady = false;
         }
