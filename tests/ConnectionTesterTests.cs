@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Net;
 using UnityEngine;
@@ -27,22 +28,36 @@ public class ConnectionTesterTests : TestWorld
     }
 
     [Fact]
-    public void ALocalServerThatAnswersGivesInternet()
+    public void ALocalServerThatAnswersGivesInternetAndIsCheckedEveryTenSecondsTillItIsLost()
     {
         string url = "http://127.0.0.1:" + FreePort() + "/";
         using (HttpListener server = new HttpListener())
         {
             server.Prefixes.Add(url);
             server.Start();
-            server.BeginGetContext(r => server.EndGetContext(r).Response.Close(), null);
+            AsyncCallback answer = null;
+            answer = r =>
+            {
+                try { server.EndGetContext(r).Response.Close(); server.BeginGetContext(answer, null); }
+                catch (Exception) { }
+            };
+            server.BeginGetContext(answer, null);
             new GameObject("Tester").AddComponent<InternetConnectionTesterGUI>().TestURL = url;
 
             FramesUntilChecked();
+            Assert.True(InternetConnectionTester.HasInternet);
+            Assert.Equal(new[] { true }, changes);
+            Assert.Contains("Label:Has Internet : True", GUI.Shown);
+            Frames(605);
+            FramesUntilChecked();
+            Assert.Contains("Label:# Tests: 2", GUI.Shown);
         }
 
-        Assert.True(InternetConnectionTester.HasInternet);
-        Assert.Equal(new[] { true }, changes);
-        Assert.Contains("Label:Has Internet : True", GUI.Shown);
+        // The second answer schedules a third check too, which finds the server gone.
+        Frames(605);
+        FramesUntilChecked();
+        Assert.Contains("Label:# Tests: 3", GUI.Shown);
+        Assert.Equal(new[] { true, false }, changes);
     }
 
     [Fact]

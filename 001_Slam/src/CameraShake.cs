@@ -42,6 +42,8 @@ public class CameraShake : MonoBehaviour
 		else if (myShaking)
 		{
 			myShaking = false;
+			transform.position = myOriginalPos;
+			transform.rotation = myOriginalRot;
 		}
 	}
 

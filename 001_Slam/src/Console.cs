@@ -103,6 +103,7 @@ public class Console : MonoBehaviour
     }
 
         protected void OnDestroy() {
+            Application.logMessageReceived -= MyLogCallback;
             s_Instance = null;
         }
 

@@ -84,7 +84,7 @@ public class ConsoleGUI : MonoBehaviour
 
             // GO or Return while the field has focus runs the command text.
             if (GUI.Button(new Rect(Screen.width - goButtonWidth, screen_Height, goButtonWidth, btnHeight), "GO") ||
-                (GUI.GetNameOfFocusedControl() == "CurrentCommand" && Event.current.isKey && Event.current.keyCode == KeyCode.Return))
+                (GUI.GetNameOfFocusedControl() == "CurrentCommand" && Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.Return))
             {
                 Console.GetInstance().DoCommand();
             }

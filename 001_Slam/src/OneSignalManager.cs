@@ -106,17 +106,17 @@ public class OneSignalManager : SingletonMonoBehaviour<OneSignalManager>
     public void RegisterFutureNotification(Dictionary<string, object> data)
     {
         string response = "none";
-        // The callbacks run asynchronously, so the log line below will usually print "none" and
-        // not the server reply.
+        // The callbacks run asynchronously, so each logs the server reply when it comes.
         OneSignal.PostNotification(data, (responseSuccess) =>
         {
             response = Json.Serialize(responseSuccess);
+            CustomUtility.Log("Post Notification Response: " + response);
         },
         (responseFailure) =>
         {
             response = Json.Serialize(responseFailure);
+            CustomUtility.Log("Post Notification Response: " + response);
         });
-        CustomUtility.Log("Post Notification Response: " + response);
     }
 
     public void RequestPushNotificationPermission(RequestPermissionsCallback callback)
@@ -145,7 +145,7 @@ public class OneSignalManager : SingletonMonoBehaviour<OneSignalManager>
             //Make All requests
             MakeDailyRewardRequest();
 
-            if(User != null && SlamGame.Instance != null && SlamGame.Instance.Settings != null 
+            if(SlamGame.Instance != null && User != null && SlamGame.Instance.Settings != null 
                 && SlamGame.Instance.Settings.Data != null)
             {
                 // Example: with max energy 10 and threshold 3, the energy reminder is sent only

@@ -37,7 +37,7 @@ public class RandomizeAnimation : MonoBehaviour
 			// ran is 0 to 99, so chanceToPlay 100 always plays.
 			int ran = Random.Range(0,100);
 
-			if(ran <= chanceToPlay)
+			if(ran < chanceToPlay)
 			{
 				// The integer maximum is exclusive.
 				int ran2 = Random.Range(0,animNames.Count);

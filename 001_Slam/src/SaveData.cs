@@ -290,11 +290,12 @@ public class SaveData : ISerializable, IDeserializationCallback
 
         data.OnSaveStarted();
 
-        Stream stream = File.Open(Application.persistentDataPath + "/" + filePath, FileMode.Create);
-        BinaryFormatter bformatter = new BinaryFormatter();
-        bformatter.Binder = new VersionDeserializationBinder(); 
-        bformatter.Serialize(stream, data);
-        stream.Close();
+        using (Stream stream = File.Open(Application.persistentDataPath + "/" + filePath, FileMode.Create))
+        {
+            BinaryFormatter bformatter = new BinaryFormatter();
+            bformatter.Binder = new VersionDeserializationBinder(); 
+            bformatter.Serialize(stream, data);
+        }
 
         data.OnSaveFinished();
     }

@@ -68,8 +68,8 @@ public class NetworkConnectionTester : MonoBehaviour
                 case ConnectionTesterStatus.PublicIPIsConnectable:
                     testMessage = "Directly connectable public IP address.";
                     useNat = false;
-                    RetestLater();
-                    yield break;
+                    doneTesting = true;
+                    break;
 
                 // This case is a bit special as we now need to check if we can 
                 // circumvent the blocking by using NAT punchthrough

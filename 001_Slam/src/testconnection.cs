@@ -90,11 +90,12 @@ public class InternetConnectionTester : MonoBehaviour
                 {
                     OnConnectionChangedEvent(true);
                 }
-
-                Invoke("CheckInternet", 10.0f);
             }
+
+            Invoke("CheckInternet", 10.0f);
         }
 
+        request.Dispose();
         isTesting = false;
     }
 }

@@ -174,13 +174,20 @@ namespace UnityEngine
         public void MoveLineEnd() { cursor = selectStart = text.Length; }
     }
 
+    /// <summary>A pressed key comes as one KeyDown event; every other frame is a Repaint.</summary>
+    public enum EventType
+    {
+        KeyDown,
+        Repaint,
+    }
+
     public class Event
     {
         public static Event current = new Event(KeyCode.None);
 
         internal Event(KeyCode key) { keyCode = key; }
 
-        public bool isKey { get { return keyCode != KeyCode.None; } }
+        public EventType type { get { return keyCode != KeyCode.None ? EventType.KeyDown : EventType.Repaint; } }
         public KeyCode keyCode { get; private set; }
     }
 }

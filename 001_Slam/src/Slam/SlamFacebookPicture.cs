@@ -143,6 +143,10 @@ namespace Slam
         {
             UnloadAsset();
             Picture = null;
+            if ( sprite != null )
+            {
+                UnityEngine.Object.Destroy(sprite);
+            }
             sprite = null;
             pictureIsLoading = false;
             pictureIsReady = false;
@@ -152,10 +156,11 @@ namespace Slam
         {
             if ( Picture != null )
             {
-                // The texture is destroyed explicitly because dropping the reference alone does
-                // not release it.
+                // The texture and the material are destroyed explicitly because dropping the
+                // references alone does not release them.
                 UnityEngine.Object.Destroy(Picture.mainTexture);
                 Picture.mainTexture = null;
+                UnityEngine.Object.Destroy(Picture);
             }
         }
 
