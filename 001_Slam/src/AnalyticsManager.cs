@@ -17,9 +17,9 @@ public class AnalyticsManager : SingletonMonoBehaviour<AnalyticsManager>
 		get
 		{
 			// Falls back to "unknown" until the game, its data and its user all exist.
-			if( SingletonMonoBehaviour<SlamGame>.Instance != null && SingletonMonoBehaviour<SlamGame>.Instance.Data != null && SingletonMonoBehaviour<SlamGame>.Instance.Data.User != null  )
+			if( SlamGame.Instance != null && SlamGame.Instance.Data != null && SlamGame.Instance.Data.User != null  )
 			{
-				return SingletonMonoBehaviour<SlamGame>.Instance.Data.User.ABTestingID;
+				return SlamGame.Instance.Data.User.ABTestingID;
 			}
 			
 			return "unknown";

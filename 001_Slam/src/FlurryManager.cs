@@ -84,7 +84,7 @@ public class FlurryManager : AnalyticsPackage
 		// never exceeds ten. A caller key named ABTestingID makes Add throw.
 		if( flurryParameters.Count < 10 )
 		{
-			flurryParameters.Add( "ABTestingID" , SingletonMonoBehaviour<AnalyticsManager>.Instance.ABTestingID );
+			flurryParameters.Add( "ABTestingID" , AnalyticsManager.Instance.ABTestingID );
 		}
 
 		FlurryAnalytics.logEvent( eventName, flurryParameters );

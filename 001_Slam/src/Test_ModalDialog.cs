@@ -93,7 +93,7 @@ public class Test_ModalDialog : MonoBehaviour
 		}
 		if (ShowPurchaseError)
 		{
-			SingletonMonoBehaviour<SlamPopupManager>.Instance.ShowGenericPurchaseError("POPUP_PRODUCT_NOT_FOUND");
+			SlamPopupManager.Instance.ShowGenericPurchaseError("POPUP_PRODUCT_NOT_FOUND");
 			ShowPurchaseError = false;
 			return;
 		}
@@ -101,7 +101,7 @@ public class Test_ModalDialog : MonoBehaviour
 		{
 			// The popup is given PurchaseConfirmed as its callback, so pressing confirm logs the
 			// press and then closes the dialog.
-			SingletonMonoBehaviour<SlamPopupManager>.Instance.ShowPurchaseConfirmation(PurchaseConfirmed, "BALL_FLAG_USA", "Fans", 1000);
+			SlamPopupManager.Instance.ShowPurchaseConfirmation(PurchaseConfirmed, "BALL_FLAG_USA", "Fans", 1000);
 			ShowPurchaseConfirmation = false;
 		}
 	}

@@ -175,7 +175,7 @@ namespace Slam
             entriesToDelete.Clear();
             // The local player's picture is kept; all other pictures are unloaded but stay in the
             // dictionary.
-            string currentUserID = SingletonMonoBehaviour<SlamGame>.Instance.Data.User.UserID;
+            string currentUserID = SlamGame.Instance.Data.User.UserID;
             foreach(KeyValuePair<string, SlamFacebookPicture> pair in pictures)
             {
                 if(!pair.Key.Equals(currentUserID))

@@ -41,7 +41,7 @@ namespace Slam
         /// </summary>
         public void StartCoR( SlamGame.RemoteCoroutine remoteCoroutine )
         {
-            SingletonMonoBehaviour<SlamGame>.Instance.LaunchCoroutine( remoteCoroutine );
+            SlamGame.Instance.LaunchCoroutine( remoteCoroutine );
         }
 
         /// <summary>
