@@ -14,9 +14,9 @@ public class Animation_Particles : MonoBehaviour {
 	
 	public void PlayAllParticles()
 	{
-		for(int loop2 = 0; loop2 != myParticles.Length; ++loop2)
+		for(int i = 0; i != myParticles.Length; ++i)
 		{
-			myParticles[loop2].GetComponent<ParticleSystem>().Play();
+			myParticles[i].GetComponent<ParticleSystem>().Play();
 		}
 	}
 }

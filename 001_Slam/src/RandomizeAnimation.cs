@@ -40,9 +40,9 @@ public class RandomizeAnimation : MonoBehaviour
 			if(ran < chanceToPlay)
 			{
 				// The integer maximum is exclusive.
-				int ran2 = Random.Range(0,animNames.Count);
+				int animIndex = Random.Range(0,animNames.Count);
 				
-				gameObject.GetComponent<Animation>().Play(animNames[ran2]);
+				gameObject.GetComponent<Animation>().Play(animNames[animIndex]);
 				myTime = 0;
 				myRandTime = Random.Range(timeToPlayMax, timeToPlayMin);
 			}

@@ -22,9 +22,9 @@ public class StackList<T>
             return default(T);
         }
 
-        T m_tempMove = m_contents[0];
+        T firstItem = m_contents[0];
         m_contents.RemoveAt(0);
-        return m_tempMove;
+        return firstItem;
     }
 
     public int GetTotalElements()

@@ -49,45 +49,45 @@ public class Test_ModalDialog : MonoBehaviour
 		}
 		if (ShowTwoPages)
 		{
-			PopupData popupData2 = ScriptableObject.CreateInstance<PopupData>();
-			popupData2.SetText("Two Page Modal A", "This is page one of a double page modal dialog");
-			popupData2.AddExitButton(new ModalButtonData(string.Empty, CloseModal));
-			popupData2.AddButton(new ModalButtonData("BUTTON_CANCEL", ButtonCallbackOne));
-			popupData2.AddButton(new ModalButtonData("BUTTON_OKAY", ButtonCallbackTwo));
-			PopupData popupData3 = ScriptableObject.CreateInstance<PopupData>();
-			popupData3.SetText("Two Page Modal B", "This is page two of a double page modal dialog");
-			popupData3.AddExitButton(new ModalButtonData(string.Empty, CloseModal));
-			popupData3.AddButton(new ModalButtonData("BUTTON_OKAY", ButtonCallbackOne));
-			List<PopupData> list2 = new List<PopupData>();
-			list2.Add(popupData2);
-			list2.Add(popupData3);
-			Postmaster.GetInstance().SendMessage(PMMessageType.PM_UI_SHOW_MODAL, list2);
+			PopupData pageOne = ScriptableObject.CreateInstance<PopupData>();
+			pageOne.SetText("Two Page Modal A", "This is page one of a double page modal dialog");
+			pageOne.AddExitButton(new ModalButtonData(string.Empty, CloseModal));
+			pageOne.AddButton(new ModalButtonData("BUTTON_CANCEL", ButtonCallbackOne));
+			pageOne.AddButton(new ModalButtonData("BUTTON_OKAY", ButtonCallbackTwo));
+			PopupData pageTwo = ScriptableObject.CreateInstance<PopupData>();
+			pageTwo.SetText("Two Page Modal B", "This is page two of a double page modal dialog");
+			pageTwo.AddExitButton(new ModalButtonData(string.Empty, CloseModal));
+			pageTwo.AddButton(new ModalButtonData("BUTTON_OKAY", ButtonCallbackOne));
+			List<PopupData> list = new List<PopupData>();
+			list.Add(pageOne);
+			list.Add(pageTwo);
+			Postmaster.GetInstance().SendMessage(PMMessageType.PM_UI_SHOW_MODAL, list);
 			ShowTwoPages = false;
 			return;
 		}
 		if (ShowThreePages)
 		{
-			PopupData popupData4 = ScriptableObject.CreateInstance<PopupData>();
-			popupData4.SetText("Three Page Modal A", "This is page one of a triple page modal dialog");
-			popupData4.AddExitButton(new ModalButtonData(string.Empty, CloseModal));
-			popupData4.AddButton(new ModalButtonData("BUTTON_CANCEL", ButtonCallbackOne));
-			popupData4.AddButton(new ModalButtonData("BUTTON_OKAY", ButtonCallbackTwo));
-			PopupData popupData5 = ScriptableObject.CreateInstance<PopupData>();
-			popupData5.SetText("Three Page Modal B", "This is page two of a triple page modal dialog");
-			popupData5.AddExitButton(new ModalButtonData(string.Empty, CloseModal));
-			popupData5.AddButton(new ModalButtonData("BUTTON_OKAY", ButtonCallbackOne));
-			PopupData popupData6 = ScriptableObject.CreateInstance<PopupData>();
-			popupData6.SetText("Three Page Modal C", "This is page three of a triple page modal dialog");
-			popupData6.AddExitButton(new ModalButtonData(string.Empty, CloseModal));
-			popupData6.AddButton(new ModalButtonData("Yes", ButtonCallbackOne));
-			popupData6.AddButton(new ModalButtonData("No", ButtonCallbackTwo));
+			PopupData pageOne = ScriptableObject.CreateInstance<PopupData>();
+			pageOne.SetText("Three Page Modal A", "This is page one of a triple page modal dialog");
+			pageOne.AddExitButton(new ModalButtonData(string.Empty, CloseModal));
+			pageOne.AddButton(new ModalButtonData("BUTTON_CANCEL", ButtonCallbackOne));
+			pageOne.AddButton(new ModalButtonData("BUTTON_OKAY", ButtonCallbackTwo));
+			PopupData pageTwo = ScriptableObject.CreateInstance<PopupData>();
+			pageTwo.SetText("Three Page Modal B", "This is page two of a triple page modal dialog");
+			pageTwo.AddExitButton(new ModalButtonData(string.Empty, CloseModal));
+			pageTwo.AddButton(new ModalButtonData("BUTTON_OKAY", ButtonCallbackOne));
+			PopupData pageThree = ScriptableObject.CreateInstance<PopupData>();
+			pageThree.SetText("Three Page Modal C", "This is page three of a triple page modal dialog");
+			pageThree.AddExitButton(new ModalButtonData(string.Empty, CloseModal));
+			pageThree.AddButton(new ModalButtonData("Yes", ButtonCallbackOne));
+			pageThree.AddButton(new ModalButtonData("No", ButtonCallbackTwo));
 			// "Mabye" is the button label exactly as written.
-			popupData6.AddButton(new ModalButtonData("Mabye", ButtonCallbackThree));
-			List<PopupData> list3 = new List<PopupData>();
-			list3.Add(popupData4);
-			list3.Add(popupData5);
-			list3.Add(popupData6);
-			Postmaster.GetInstance().SendMessage(PMMessageType.PM_UI_SHOW_MODAL, list3);
+			pageThree.AddButton(new ModalButtonData("Mabye", ButtonCallbackThree));
+			List<PopupData> list = new List<PopupData>();
+			list.Add(pageOne);
+			list.Add(pageTwo);
+			list.Add(pageThree);
+			Postmaster.GetInstance().SendMessage(PMMessageType.PM_UI_SHOW_MODAL, list);
 			ShowThreePages = false;
 			return;
 		}

@@ -19,8 +19,7 @@ namespace Slam
         {
             CustomUtility.Log ("OnEnter:" +  taskName);
 
-            SlamGame.RemoteCoroutine c_GetFriends = new SlamGame.RemoteCoroutine (GetFriends);
-            SlamGame.Instance.LaunchCoroutine (c_GetFriends);
+            SlamGame.Instance.LaunchCoroutine (GetFriends);
         }
 
         /// <summary>
