@@ -58,7 +58,7 @@ public class IAPManager : SingletonMonoBehaviour<IAPManager>, IStoreListener
         private set;
     }
 
-    public UnityEngine.Purchasing.PurchaseEventArgs Args
+    public PurchaseEventArgs Args
     {
         get;
         private set;

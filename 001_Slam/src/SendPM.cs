@@ -11,6 +11,6 @@ public class SendPM : MonoBehaviour {
 	
 	public void SendPMEvent()
 	{
-    	(Postmaster.GetInstance()).SendMessage(PMEvent);
+    	Postmaster.GetInstance().SendMessage(PMEvent);
 	}
 }

@@ -5,6 +5,6 @@ public class UIButtonClickAudio : UnityEngine.MonoBehaviour
 	public void OnButtonClick()
 	{
 		// Plays at full volume; a misspelled AudioClip name won't be caught at compile time.
-		MasterAudio.PlaySound(this.AudioClip, 1f, default(float?), 0f, null);
+		MasterAudio.PlaySound(AudioClip);
 	}
 }

@@ -9,7 +9,5 @@ public static class MasterAudio
 
     public static void PlaySound(string sType) { Playing.Add(sType); }
 
-    public static void PlaySound(string sType, float volumePercentage, float? pitch, float delaySoundTime, string variationName) { Playing.Add(sType); }
-
     public static void StopAllOfSound(string sType) { Playing.RemoveAll(s => s == sType); }
 }

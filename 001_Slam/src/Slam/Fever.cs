@@ -149,9 +149,7 @@ namespace Slam
             myTimeToEndFever = true;
             Postmaster.GetInstance ().SendMessage (PMMessageType.PM_GAME_AIMING_LINE , false);
 
-            float toSend = 0.0f;
-
-            Postmaster.GetInstance ().SendMessage (PMMessageType.PM_GAME_FOCUSBAR,toSend);
+            Postmaster.GetInstance ().SendMessage (PMMessageType.PM_GAME_FOCUSBAR, 0.0f);
 
             if(OnFireVFX != null)
             {
@@ -169,8 +167,7 @@ namespace Slam
             Postmaster.GetInstance ().SendMessage (PMMessageType.PM_GAME_AIMING_LINE, true);
             Postmaster.GetInstance ().SendMessage (PMMessageType.PM_GUI_FOCUS_TOGGLE, true);
 
-            float toSend = 1.0f;
-            Postmaster.GetInstance ().SendMessage (PMMessageType.PM_GAME_FOCUSBAR, toSend);
+            Postmaster.GetInstance ().SendMessage (PMMessageType.PM_GAME_FOCUSBAR, 1.0f);
 
             // The streaky message and CatchOnFire happen only on the first fever in this
             // component's lifetime.

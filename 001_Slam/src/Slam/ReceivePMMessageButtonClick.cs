@@ -6,7 +6,7 @@ namespace Slam
     /// <summary>
     /// Clicks TargetButton whenever the chosen Postmaster message arrives; it never unsubscribes.
     /// </summary>
-    public class ReceivePMMessageButtonClick : UnityEngine.MonoBehaviour
+    public class ReceivePMMessageButtonClick : MonoBehaviour
     {
 
         public PMMessageType Message;
